@@ -34,9 +34,9 @@ namespace softUpdate
                     }
                     else
                     {
-                        // Non "-a" arguments are joined with no separator: "C:\My" and "App.exe"
-                        // give "C:\MyApp.exe".
-                        appIoCtrl.ExeFileName += args[i];
+                        // Non "-a" arguments are joined with one space: "C:\My" and "App.exe"
+                        // give "C:\My App.exe".
+                        appIoCtrl.ExeFileName += (appIoCtrl.ExeFileName.Length > 0 ? " " : "") + args[i];
                     }
                 }
                 Application.Run(new frmsoftup());

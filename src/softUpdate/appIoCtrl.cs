@@ -132,18 +132,16 @@ namespace softUpdate
                 {
                     frmSay fr = new frmSay(proName);
                     fr.ShowDialog();
-                    // Counted again because processes may have exited during the countdown.
-                    proNum = Process.GetProcessesByName(proName).Length;
+                    // Fetched again because processes may have exited during the countdown.
+                    Process[] pros = Process.GetProcessesByName(proName);
                     if (fr.isExit== DialogResult.OK)
                     {
                         try
                         {
-                            // The process list is fetched anew on every pass, so it can be shorter
-                            // than proNum; that case lands in the IndexOutOfRangeException
-                            // handler.
-                            for (int i = 0; i < proNum; i++)
+                            // The list is taken once, so each process in it is ended.
+                            for (int i = 0; i < pros.Length; i++)
                             {
-                                Process.GetProcessesByName(proName)[i].Kill();
+                                pros[i].Kill();
                             }
                         }
                             catch (InvalidOperationException ex)

@@ -16,6 +16,18 @@ namespace softUpdate
         /// </summary>
         public static int getUpFileRows()
         {
+            upsoftTcpServer.upsoft ups;
+            ArrayList upFiles = getUpFiles(out ups);
+            return upFiles == null ? -1 : upFiles.Count;
+        }
+
+        /// <summary>
+        /// Returns the server's names of the files to update, or null when no server is configured
+        /// or it cannot be reached; ups is the server that was asked.
+        /// </summary>
+        internal static ArrayList getUpFiles(out upsoftTcpServer.upsoft ups)
+        {
+            ups = null;
             string upsofturl = "";
             ArrayList noUpFile = new ArrayList();
             string strConfigpath = Application.StartupPath + "\\softUpdate.exe.config";
@@ -33,23 +45,23 @@ namespace softUpdate
                 if (name.Length > 7 && name.Substring(0, 7) == "outfile") { noUpFile.Add(el.GetAttribute("value")); }
             }
             
-            // -1 means the check could not run, as distinct from 0 files to update.
+            // null (-1 from getUpFileRows) means the check could not run, as distinct from 0 files to update.
             if (string.IsNullOrEmpty(upsofturl)) {
-                return -1;
+                return null;
             }
             upsofturl += "/softup.aspx";
-            upsoftTcpServer.upsoft ups = (upsoftTcpServer.upsoft)Activator.GetObject(typeof(upsoftTcpServer.upsoft), upsofturl);
+            ups = (upsoftTcpServer.upsoft)Activator.GetObject(typeof(upsoftTcpServer.upsoft), upsofturl);
             DataSet ds = null;
             try
             {
                 ds = ups.getFileList();
             }
-            catch (System.Net.Sockets.SocketException ex)
+            catch (Exception ex) when (ex is System.Net.Sockets.SocketException || ex is System.Runtime.Remoting.RemotingException)
             {
                 appIoCtrl.WriteErrLog(ex.Message, "", Application.StartupPath);
-                return -1;
+                return null;
             }
-            int ii = 0;
+            ArrayList upFiles = new ArrayList();
             if (ds != null && ds.Tables.Count > 0)
             {
                 DataTable dt = ds.Tables[0];
@@ -72,12 +84,12 @@ namespace softUpdate
                         // older than the server's time; a newer local copy is left alone.
                         if (!(fi.Exists && fi.Length == (int)dt.Rows[i]["size"] && fi.LastWriteTime >= DateTime.Parse(dt.Rows[i]["lasttime"].ToString())))
                         {
-                            ii++;
+                            upFiles.Add(name);
                         }
                     }
                 }
             }
-            return ii;
+            return upFiles;
         }
 
         private static bool isUnderFolder(string fullPath, string folder)

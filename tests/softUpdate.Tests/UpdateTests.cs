@@ -1,0 +1,70 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace softUpdate.Tests
+{
+    public class UpdateTests
+    {
+        [Fact]
+        public void UpdateRun_BringsTheServersFilesAndKeepsTheLocalConfig()
+        {
+            string url;
+            Process server = Child.Server(out url, "a.txt", "new a", "sub/b.txt", "new b", "softUpdate.exe.config", "<configuration />");
+            try
+            {
+                string app = Child.CopyOutput(Path.Combine("src", "softUpdate"));
+                Child.Config(app, url);
+                string config = File.ReadAllText(Path.Combine(app, "softUpdate.exe.config"));
+
+                Child.Run(app, "softUpdate.exe -a");
+
+                Assert.Equal("new a", File.ReadAllText(Path.Combine(app, "a.txt")));
+                Assert.Equal("new b", File.ReadAllText(Path.Combine(app, "sub", "b.txt")));
+                Assert.Equal(config, File.ReadAllText(Path.Combine(app, "softUpdate.exe.config")));
+            }
+            finally
+            {
+                server.Kill();
+            }
+        }
+
+        [Fact]
+        public void Example_CountsOutdatedFilesAndHandsOverToTheUpdater()
+        {
+            string url;
+            Process server = Child.Server(out url, "same.txt", "same", "changed.txt", "new", "sub/missing.txt", "new", "skip.txt", "new");
+            try
+            {
+                string app = Child.CopyOutput(Path.Combine("examples", "UpSoftExample"));
+                Child.Config(app, url, "outfile1", "skip.txt");
+                File.WriteAllText(Path.Combine(app, "same.txt"), "same");
+                File.WriteAllText(Path.Combine(app, "changed.txt"), "old!!");
+
+                string output = Child.Run(app, "UpSoftExample.exe -a");
+
+                // changed.txt and sub\missing.txt; a second line comes from the example started again.
+                Assert.StartsWith("2", output);
+                Assert.Equal("new", File.ReadAllText(Path.Combine(app, "changed.txt")));
+                Assert.Equal("new", File.ReadAllText(Path.Combine(app, "sub", "missing.txt")));
+                Assert.False(File.Exists(Path.Combine(app, "skip.txt")));
+            }
+            finally
+            {
+                server.Kill();
+            }
+        }
+
+        [Fact]
+        public void Example_WithNoServerListening_PrintsMinusOneAndLogs()
+        {
+            string app = Child.CopyOutput(Path.Combine("examples", "UpSoftExample"));
+            Child.Config(app, "tcp://127.0.0.1:" + Child.FreePort());
+
+            string output = Child.Run(app, "UpSoftExample.exe -a");
+
+            Assert.Equal("-1", output.Trim());
+            Assert.Single(File.ReadAllLines(Path.Combine(app, "err.log")));
+        }
+    }
+}
