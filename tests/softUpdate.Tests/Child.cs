@@ -32,7 +32,6 @@ namespace softUpdate.Tests
             {
                 File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
             }
-            Chmod(Path.Combine(dir, "softUpdate.exe"));
             return dir;
         }
 

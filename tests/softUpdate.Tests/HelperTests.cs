@@ -9,19 +9,29 @@ namespace softUpdate.Tests
 {
     public class HelperTests
     {
-        /// <summary>Runs one step a tick (1.2 s) on the open frmSay while a dialog is shown.</summary>
+        /// <summary>Runs one step a tick (1.5 s) on the open frmSay while a dialog is shown.</summary>
         static Timer OnSay(params Action<Form>[] steps)
         {
-            int n = 0;
+            int n = 0, idle = 0;
             Timer timer = new Timer();
-            timer.Interval = 1200;
+            timer.Interval = 1500;
             timer.Tick += (s, e) =>
             {
                 Form[] open = Application.OpenForms.Cast<Form>().ToArray();
                 Form say = open.FirstOrDefault(f => f is frmSay);
-                if (say != null && n < steps.Length) steps[n++](say);
-                // Any other window, such as an error message, is closed so that the test ends.
-                foreach (Form f in open.Where(f => !(f is frmSay))) f.Close();
+                if (say != null && n < steps.Length)
+                {
+                    steps[n++](say);
+                    return;
+                }
+                // Other windows, such as an error message, and a dialog still open long after the
+                // last step are closed (Abort), so that a broken job fails the test instead of hanging it.
+                bool late = ++idle > 5;
+                foreach (Form f in open.Where(f => late || !(f is frmSay)))
+                {
+                    if (f is frmSay) ((frmSay)f).isExit = DialogResult.Abort;
+                    f.Close();
+                }
             };
             timer.Start();
             return timer;
@@ -72,7 +82,6 @@ namespace softUpdate.Tests
         {
             string program = Path.Combine(Child.NewDir(), "killme.exe");
             File.Copy("/bin/sleep", program);
-            Child.Chmod(program);
             Process[] copies = StartCopies(program, 3);
 
             using (OnSay(f => Click(f, "butend")))

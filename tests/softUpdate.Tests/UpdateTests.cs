@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace softUpdate.Tests
@@ -10,7 +11,8 @@ namespace softUpdate.Tests
         public void UpdateRun_BringsTheServersFilesAndKeepsTheLocalConfig()
         {
             string url;
-            Process server = Child.Server(out url, "a.txt", "new a", "sub/b.txt", "new b", "softUpdate.exe.config", "<configuration />");
+            Process server = Child.Server(out url, "a.txt", "new a", "sub/b.txt", "new b", "softUpdate.exe.config", "<configuration />",
+                "softUpdate.exe", "new updater");
             try
             {
                 string app = Child.CopyOutput(Path.Combine("src", "softUpdate"));
@@ -22,6 +24,8 @@ namespace softUpdate.Tests
                 Assert.Equal("new a", File.ReadAllText(Path.Combine(app, "a.txt")));
                 Assert.Equal("new b", File.ReadAllText(Path.Combine(app, "sub", "b.txt")));
                 Assert.Equal(config, File.ReadAllText(Path.Combine(app, "softUpdate.exe.config")));
+                // The running updater's new copy waits in temp_update for upsoftcopy.bat.
+                Assert.Equal("new updater", File.ReadAllText(Path.Combine(app, "temp_update", "softUpdate.exe")));
             }
             finally
             {
@@ -43,8 +47,8 @@ namespace softUpdate.Tests
 
                 string output = Child.Run(app, "UpSoftExample.exe -a");
 
-                // changed.txt and sub\missing.txt; a second line comes from the example started again.
-                Assert.StartsWith("2", output);
+                // 2: changed.txt and sub\missing.txt; 0 from the example that softUpdate.exe started again.
+                Assert.Equal(new[] { "0", "2" }, output.Split('\n').Where(line => line != "").OrderBy(line => line));
                 Assert.Equal("new", File.ReadAllText(Path.Combine(app, "changed.txt")));
                 Assert.Equal("new", File.ReadAllText(Path.Combine(app, "sub", "missing.txt")));
                 Assert.False(File.Exists(Path.Combine(app, "skip.txt")));
