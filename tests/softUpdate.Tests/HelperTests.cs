@@ -105,7 +105,8 @@ namespace softUpdate.Tests
         public void CommandLine_AutoModeAndAPathInPiecesStartOnlyThatProgram()
         {
             string app = Child.CopyOutput(Path.Combine("src", "softUpdate"));
-            Child.Config(app, "tcp://127.0.0.1:" + Child.FreePort(), "appfile", Path.GetFileName(Child.Program(Path.Combine(app, "a.exe"))));
+            Child.Config(app, "tcp://127.0.0.1:" + Child.FreePort(), "appfile", "a.exe");
+            Child.Program(Path.Combine(app, "a.exe"));
             string program = Child.Program(Path.Combine(app, "My App", "app.exe"));
 
             // Unquoted, the path arrives as two arguments; with -a the run ends by itself.
@@ -155,7 +156,7 @@ namespace softUpdate.Tests
             Assert.Equal(2, lines.Length);
             Assert.Matches("^.+:first\\(mode\\)$", lines[0]);
             Assert.Matches("^.+:second\\(\\)$", lines[1]);
-            Assert.True(DateTime.TryParse(lines[0].Substring(0, lines[0].Length - ":first(mode)".Length), out DateTime time));
+            Assert.True(DateTime.TryParse(lines[0].Substring(0, lines[0].Length - ":first(mode)".Length), out _));
         }
     }
 }
