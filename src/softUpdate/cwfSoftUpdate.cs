@@ -45,7 +45,8 @@ namespace softUpdate
                 if (name.Length > 7 && name.Substring(0, 7) == "outfile") { noUpFile.Add(el.GetAttribute("value")); }
             }
             
-            // null (-1 from getUpFileRows) means the check could not run, as distinct from 0 files to update.
+            // null (-1 from getUpFileRows) means the check could not run, as distinct from 0 files
+            // to update.
             if (string.IsNullOrEmpty(upsofturl)) {
                 return null;
             }
