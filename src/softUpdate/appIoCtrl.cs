@@ -291,10 +291,10 @@ namespace softUpdate
             }
         }
         /// <summary>
-        /// A running executable cannot overwrite its own file, so a batch file ends it by pid and
-        /// copies the new file over it. The update runs only when the new file is non-empty and
-        /// differs in length or is newer. When no current executable exists, the file is copied
-        /// directly.
+        /// A running executable cannot overwrite its own file, so a batch file ends it by pid, waits
+        /// until it has exited, and copies the new file over it. The update runs only when the new
+        /// file is non-empty and differs in length or is newer. When no current executable exists,
+        /// the file is copied directly.
         /// </summary>
         internal static void createCopybat()
         {
@@ -319,7 +319,7 @@ namespace softUpdate
                                 string tskillstr = "";
                                 if (!string.IsNullOrEmpty(pid))
                                 {
-                                    tskillstr = "taskkill /pid " + pid + " \r\n";
+                                    tskillstr = "taskkill /f /pid " + pid + " \r\n:wait\r\ntasklist /fi \"pid eq " + pid + "\" | find \"" + pid + "\" >nul && goto wait\r\n";
                                 }
                                 tskillstr = tskillstr + "copy /y \"" + Application.StartupPath + "\\temp_update" + "\\softUpdate.exe\" \"" + Application.StartupPath + "\\softUpdate.exe\"";
                                 // Written in the system ANSI code page so cmd reads non-ASCII

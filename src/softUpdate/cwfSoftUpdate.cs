@@ -36,6 +36,8 @@ namespace softUpdate
             XmlNodeList nodes = doc.GetElementsByTagName("appSettings").Item(0).ChildNodes;
             foreach (XmlNode node in nodes)
             {
+                // Comments and other non-element nodes hold no setting.
+                if (node.NodeType != XmlNodeType.Element) continue;
                 XmlElement el = (XmlElement)node;
                 string name = el.GetAttribute("key");
                 if (name == "upsofturl") { upsofturl = el.GetAttribute("value"); }
