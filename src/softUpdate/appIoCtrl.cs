@@ -300,17 +300,17 @@ namespace softUpdate
         {
             
             
-                string souceFile = System.Windows.Forms.Application.StartupPath + "\\temp_update" + "\\softUpdate.exe";
+                string sourceFile = System.Windows.Forms.Application.StartupPath + "\\temp_update" + "\\softUpdate.exe";
                 string destFile = System.Windows.Forms.Application.StartupPath + "\\softUpdate.exe";
-                if (File.Exists(souceFile))
+                if (File.Exists(sourceFile))
                 {
-                    FileInfo souceFile_info = new FileInfo(souceFile);
-                    if (souceFile_info.Exists)
+                    FileInfo sourceFile_info = new FileInfo(sourceFile);
+                    if (sourceFile_info.Exists)
                     {
                         FileInfo destFile_info = new FileInfo(destFile);
                         if (destFile_info.Exists)
                         {
-                            if (souceFile_info.Length > 0 && (souceFile_info.Length != destFile_info.Length || souceFile_info.LastWriteTime > destFile_info.LastWriteTime))
+                            if (sourceFile_info.Length > 0 && (sourceFile_info.Length != destFile_info.Length || sourceFile_info.LastWriteTime > destFile_info.LastWriteTime))
                             {
                                 string batFileName = Application.StartupPath + "\\upsoftcopy.bat";
 
@@ -332,7 +332,7 @@ namespace softUpdate
                         }
                         else
                         {
-                            souceFile_info.CopyTo(destFile_info.FullName);
+                            sourceFile_info.CopyTo(destFile_info.FullName);
                             return;
                         }
                     }
