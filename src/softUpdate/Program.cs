@@ -20,11 +20,11 @@ namespace softUpdate
             { MessageBox.Show("升级系统已经运行了"); return; }
             Application.EnableVisualStyles();//处理对 Windows XP Visual Styles 的使用;
             Application.SetCompatibleTextRenderingDefault(false);
-            string ddlfile = Application.StartupPath + "\\ICSharpCode.SharpZipLib.dll";
+            string dllfile = Application.StartupPath + "\\ICSharpCode.SharpZipLib.dll";
             isShowMsg = false;
             // The zip library is checked before any work, so its absence gives a message rather
             // than a later load failure.
-            if (File.Exists(ddlfile))
+            if (File.Exists(dllfile))
             {
                 for(int i=0;i<args.Length;i++)
                 {
