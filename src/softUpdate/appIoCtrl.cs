@@ -109,8 +109,8 @@ namespace softUpdate
                 try
                 {
 
-                    string exeName1 = thisProc.MainModule.FileName;
-                    if (string.Compare(exeName1, exeName, true)== 0)
+                    string procFileName = thisProc.MainModule.FileName;
+                    if (string.Compare(procFileName, exeName, true)== 0)
                     {
                         thisProc.Kill();
                         
@@ -180,8 +180,8 @@ namespace softUpdate
                 try
                 {
 
-                    string exeName1 = thisProc.MainModule.FileName;
-                    if (string.Compare(exeName1, exeName, true) == 0)
+                    string procFileName = thisProc.MainModule.FileName;
+                    if (string.Compare(procFileName, exeName, true) == 0)
                     {
                         return thisProc.Id.ToString();
                     }
@@ -198,8 +198,8 @@ namespace softUpdate
                 try
                 {
 
-                    string exeName1 = thisProc.MainModule.FileName;
-                    if (string.Compare(exeName1, exeName, true) == 0)
+                    string procFileName = thisProc.MainModule.FileName;
+                    if (string.Compare(procFileName, exeName, true) == 0)
                     {
                         return 1;
                         
