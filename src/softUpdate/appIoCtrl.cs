@@ -31,7 +31,7 @@ namespace softUpdate
         /// </summary>
         public static void WriteErrLog(string strerr, string modename, string filePath)
         {
-            string strSavePath=System.IO.Path.GetFullPath(filePath);
+            string strSavePath;
             string strline;
             try
             {
